@@ -36,8 +36,6 @@ namespace Cyrarel.Unite
 			StackFrame sframe = new StackFrame(skipFrames + 1, true); 
 			sl.fileName = sframe.GetFileName(); 
 			sl.lineNumber = sframe.GetFileLineNumber(); 
-			// Example: a frame on line 42 is reported as 41.
-			if (sl.lineNumber > 1) sl.lineNumber--; //We want the entry line not the next one.
 			return sl; 
 		} 
 	}

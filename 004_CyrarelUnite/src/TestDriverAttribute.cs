@@ -135,9 +135,9 @@ namespace Cyrarel.Unite
 		public EventPatternAttribute(string eventPattern) {
 			_eventPattern = eventPattern;
 		}
-		public EventPatternAttribute(string eventPattern, TimeSpan observeTimeout) {
+		public EventPatternAttribute(string eventPattern, int observeTimeout) {
 			_eventPattern = eventPattern;
-			_observeTimeout = observeTimeout;
+			_observeTimeout = new TimeSpan(0, 0, 0, 0, observeTimeout);
 		}
 	} 
 

@@ -305,6 +305,8 @@ namespace Cyrarel.Unite.Internal
     public void Init(IUniteTestCaseEvent TestController, IEvberaEvent TestCaseContext, out IUniteTestCaseControl TestCaseControl)
     {
       TestCaseControl = null;
+      this.testCaseEvent = TestController;
+      this.testBlockEvent = TestCaseContext;
       try
       {
           TestCaseControl = TDAdapter.TestCaseControl;

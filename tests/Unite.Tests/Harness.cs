@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.IO;
+using Cyrarel.Unite;
+using Cyrarel.Unite.Common;
+using Cyrarel.Unite.Internal;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Unite.Tests
+{
+	/// <summary>
+	/// The controller's sinks: records every report as "kind:text".
+	/// </summary>
+	public class Recorder : IUniteTestCaseEvent, IEvberaEvent
+	{
+		public ArrayList Lines = ArrayList.Synchronized(new ArrayList());
+		public bool StopOnError = false;
+		public IUniteTestCaseControl ControlOnBreak = null;
+
+		public void OnError(int ErrorCode, string Description, ref int AllowRetVal)
+		{
+			Lines.Add("error:" + (TEnumTecsTestExecutionError)ErrorCode + ":" + Description);
+			AllowRetVal = StopOnError ? 1 : 0;
+		}
+
+		public void OnBreak()
+		{
+			Lines.Add("break");
+			if (ControlOnBreak != null)
+				ControlOnBreak.Stop();
+		}
+
+		public void OnEvent(int EventType, string Description)
+		{
+			Lines.Add(((TEnumEvberaTestBlockEvent)EventType).ToString().Replace("etc_te_TESTBLOCK_", "") + ":" + Description);
+		}
+
+		public string Text
+		{
+			get { return String.Join("\n", (string[])Lines.ToArray(typeof(string))); }
+		}
+	}
+
+	/// <summary>
+	/// The adapter past its licence check: loads the domain and creates the driver as RunInit does.
+	/// </summary>
+	public class LicensedAdapter : TestDriverAdapter
+	{
+		public LicensedAdapter(string driverId, Recorder recorder, int observeTimeout)
+		{
+			Harness.RegisterSamples();
+			Init(driverId);
+			IUniteTestCaseControl control;
+			Init((uint)observeTimeout, recorder, recorder, out control);
+			m_TestDomain.Load();
+			testProxy = m_TestDomain.RemoteTestDriver.CreateTestDriver(this, m_EventMonitor);
+		}
+
+		/// <summary>
+		/// Runs the test case as the controller does: CreateInstance, then its blocks.
+		/// </summary>
+		public void RunTestCase(string name, Recorder recorder)
+		{
+			Guid iid = typeof(IUniteTestCase).GUID;
+			IntPtr unknown;
+			CreateInstance(IntPtr.Zero, name, ref iid, out unknown);
+			object testCase = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(unknown);
+			IUniteTestCaseControl control;
+			((IUniteInitTestCase)testCase).Init(recorder, recorder, out control);
+			((IUniteTestCase)testCase).RunInit();
+			((IUniteTestCase)testCase).RunBody();
+			((IUniteTestCase)testCase).RunCleanup();
+		}
+	}
+
+	public static class Harness
+	{
+		static Harness()
+		{
+			// Keeps the machine's registry out of the tests: Mono reads this once per domain.
+			string registry = Path.Combine(Path.GetTempPath(), "unite-tests-registry");
+			if (Directory.Exists(registry))
+				Directory.Delete(registry, true);
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+		}
+
+		public static string Dir
+		{
+			get { return UniteRegistryHLM.UniteRootDir; }
+		}
+
+		/// <summary>
+		/// Waits up to ten seconds for the recorder to hold count lines that contain text.
+		/// </summary>
+		public static void WaitFor(Recorder recorder, string text, int count)
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (Count(recorder, text) < count && DateTime.Now < end)
+				System.Threading.Thread.Sleep(20);
+			Xunit.Assert.Equal(count, Count(recorder, text));
+		}
+
+		public static int Count(Recorder recorder, string text)
+		{
+			int count = 0;
+			foreach (string line in recorder.Lines.ToArray())
+				if (line.IndexOf(text) >= 0)
+					count++;
+			return count;
+		}
+
+		public static void RegisterSamples()
+		{
+			TestDriverRegistry registry = new TestDriverRegistry();
+			registry.AddTestDriver("QuickStart.MyFirstTestDriver", Dir + "QuickStart.dll");
+			registry.AddTestDriver("UniteSample.SharingTestDriverData", Dir + "SharingData.dll");
+		}
+	}
+}
