@@ -5,7 +5,6 @@ using Microsoft.Office.Core;
 using System.Diagnostics;
 using System.IO;
 using EnvDTE;
-using Cyrarel.Unite.TestData;
 using Cyrarel.Unite.Common;
 using Cyrarel.Licensing;
 using VSLangProj;
@@ -294,7 +293,7 @@ namespace UniteExAddIn
                     // Set, Execute and Add go to positions 3, 4 and 5 in this order; each later
                     // insert relies on the one before it already being in place. BeginGroup draws
                     // a separator above the first one.
-                    var cbr = m_cmdSetCurrSelTc.AddControl(cmdbars["Project"], 3);
+                    var cbr = (Microsoft.Office.Core.CommandBarControl)m_cmdSetCurrSelTc.AddControl(cmdbars["Project"], 3);
                     cbr.BeginGroup = true; 
                 }
                 if (!existCtxMenuExecTestCase)
@@ -318,7 +317,7 @@ namespace UniteExAddIn
                 }
                 if (!existCtxMenuSetTestCase)
                 {
-                    var cbr = m_cmdSetCurrSelTc.AddControl(cmdbars["Class View Project"], 3);
+                    var cbr = (Microsoft.Office.Core.CommandBarControl)m_cmdSetCurrSelTc.AddControl(cmdbars["Class View Project"], 3);
                     cbr.BeginGroup = true; 
                 }
                 if (!existCtxMenuExecTestCase)
@@ -354,11 +353,15 @@ namespace UniteExAddIn
                 { }
 
                 // Each AddControl at position 1 pushes the earlier items down, so the Tools
-                // submenu ends up in reverse call order: Add, Execute, Choose, Help.
-                m_cmdStartHelp.AddControl(m_UniteMenu.CommandBar, 1);
-                m_cmdSetStartupTc.AddControl(m_UniteMenu.CommandBar, 1);
-                m_cmdExecStartupTc.AddControl(m_UniteMenu.CommandBar, 1);
-                m_cmdStartStartupTcWizard.AddControl(m_UniteMenu.CommandBar, 1);
+                // submenu ends up in reverse call order: Add, Execute, Choose, Help. A menu found
+                // from an earlier load already holds them.
+                if (!foundUniteCPMenu)
+                {
+                    m_cmdStartHelp.AddControl(m_UniteMenu.CommandBar, 1);
+                    m_cmdSetStartupTc.AddControl(m_UniteMenu.CommandBar, 1);
+                    m_cmdExecStartupTc.AddControl(m_UniteMenu.CommandBar, 1);
+                    m_cmdStartStartupTcWizard.AddControl(m_UniteMenu.CommandBar, 1);
+                }
                     
                 // add a new unite toolbar
                 EnvDTE.Commands cmds = m_applicationObject.Commands;
@@ -443,7 +446,7 @@ namespace UniteExAddIn
         /// <seealso class='IDTExtensibility2' />
         public void OnStartupComplete(ref System.Array custom)
         {
-                GalteTor lic = new GalteTor();
+                EvberaLicense lic = new EvberaLicense();
                 // m_validLic starts true, so until this runs after host startup all commands stay
                 // visible.
                 m_validLic = lic.UniteAllowedToStart(false);
@@ -661,7 +664,7 @@ namespace UniteExAddIn
                             uniteRootDir += "\\";
                         uniteRootDir += "Help\\Unite.chm";
                         if (File.Exists(uniteRootDir))
-                            Process.Start(uniteRootDir);
+                            System.Diagnostics.Process.Start(uniteRootDir);
                         else
                             UniteMsgBox.ShowErrorBox(null, "No help available",
                                 "Can't find Unite.NET help file.\r\n" + uniteRootDir);
@@ -693,7 +696,7 @@ namespace UniteExAddIn
                         }
 
                         Vc7Env vc7 = new Vc7Env(m_applicationObject);
-                        vc7.AddToVeltaLix(text);
+                        vc7.AddToEvberaOutputWnd(text);
                         return;
                     }
                 }
