@@ -489,7 +489,8 @@ namespace Cyrarel.Unite.DevEnv
 			doc.Load(m_FullName);
 			string outputType = Setting(doc, "OutputType", "Library");
 			m_Properties.Set("DefaultNamespace", Setting(doc, "RootNamespace", Name));
-			m_Properties.Set("FullPath", Path.GetDirectoryName(m_FullName) + Path.DirectorySeparatorChar);
+			// Visual Studio ends the folder with a backslash.
+			m_Properties.Set("FullPath", Path.GetDirectoryName(m_FullName) + "\\");
 			m_Properties.Set("OutputFileName", Setting(doc, "AssemblyName", Name) + ((outputType == "Library") ? ".dll" : ".exe"));
 			m_Properties.Set("OutputType", (outputType == "Library") ? prjOutputType.prjOutputTypeLibrary : ((outputType == "WinExe") ? prjOutputType.prjOutputTypeWinExe : prjOutputType.prjOutputTypeExe));
 			m_ConfigProperties.Set("OutputPath", Setting(doc, "OutputPath", @"bin\Debug\"));

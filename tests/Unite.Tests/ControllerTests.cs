@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Unite.Tests
 {
-	public class ControllerTests
+	public class ControllerTests : UniteTest
 	{
 		private static string Config(string driverId, string testCaseName)
 		{
@@ -49,7 +49,6 @@ namespace Unite.Tests
 		[Fact]
 		public void TccexResolvesTheDriverAndStopsAtTheLicence()
 		{
-			Harness.RegisterSamples();
 			int exitCode;
 			Assert.Equal("There is no valid license.\n", Tccex(Config("QuickStart.MyFirstTestDriver", "QuickStart.TestArrayList"), out exitCode));
 			Assert.Equal(1, exitCode);

@@ -27,7 +27,7 @@ namespace Unite.Tests
 		}
 	}
 
-	public class EventPatternTests
+	public class EventPatternTests : UniteTest
 	{
 		[Fact]
 		public void QuickStartEventPatterns()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Windows.Forms;
 using Cyrarel.Unite;
 using Cyrarel.Unite.Common;
 using Cyrarel.Unite.Internal;
@@ -49,7 +50,6 @@ namespace Unite.Tests
 	{
 		public LicensedAdapter(string driverId, Recorder recorder, int observeTimeout)
 		{
-			Harness.RegisterSamples();
 			Init(driverId);
 			IUniteTestCaseControl control;
 			Init((uint)observeTimeout, recorder, recorder, out control);
@@ -71,6 +71,16 @@ namespace Unite.Tests
 			((IUniteTestCase)testCase).RunInit();
 			((IUniteTestCase)testCase).RunBody();
 			((IUniteTestCase)testCase).RunCleanup();
+		}
+	}
+
+	/// <summary>
+	/// Each test class derives from it, so the harness is set up before a test's first call.
+	/// </summary>
+	public class UniteTest
+	{
+		public UniteTest()
+		{
 		}
 	}
 
@@ -108,6 +118,52 @@ namespace Unite.Tests
 				if (line.IndexOf(text) >= 0)
 					count++;
 			return count;
+		}
+
+		/// <summary>
+		/// Answers the dialogs that a call shows: every tick hands each visible form to answer.
+		/// After thirty seconds every form is closed, so that a test cannot hang.
+		/// </summary>
+		public static System.Windows.Forms.Timer Answer(Action<Form> answer)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				foreach (Form form in new ArrayList(Application.OpenForms))
+				{
+					if (form.Visible && DateTime.Now > end)
+						form.Close();
+					else if (form.Visible)
+					{
+						try
+						{
+							answer(form);
+						}
+						catch (Exception e)
+						{
+							Console.WriteLine(e);
+							form.Close();
+						}
+					}
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		public static T Find<T>(Control parent, string text) where T : Control
+		{
+			foreach (Control control in parent.Controls)
+			{
+				if (control is T && (text == null || control.Text == text))
+					return (T)control;
+				T found = Find<T>(control, text);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		public static void RegisterSamples()

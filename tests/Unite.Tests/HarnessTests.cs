@@ -20,7 +20,7 @@ namespace Unite.Tests
 		}
 	}
 
-	public class HarnessTests
+	public class HarnessTests : UniteTest
 	{
 		[Fact]
 		public void RegistryAddsResolvesUpdatesAndRemoves()
@@ -46,7 +46,6 @@ namespace Unite.Tests
 		[Fact]
 		public void ReadsDriverMetadataByIdAndPath()
 		{
-			Harness.RegisterSamples();
 			TestDriverAdapter byId = new TestDriverAdapter();
 			byId.Init("QuickStart.MyFirstTestDriver");
 			TestDriverAdapter byPath = new TestDriverAdapter();
@@ -77,7 +76,6 @@ namespace Unite.Tests
 		[Fact]
 		public void RunInitRefusesWithoutLicence()
 		{
-			Harness.RegisterSamples();
 			TestDriverAdapter adapter = new TestDriverAdapter();
 			adapter.Init("QuickStart.MyFirstTestDriver");
 			UniteException e = Assert.Throws<UniteException>(() => adapter.RunInit());
