@@ -176,7 +176,7 @@ namespace Cyrarel.Unite.Wizards
 		/// <summary>
 		///  Implements the Execute method of IDTWizard
 		/// </summary>
-		public void Execute(object Application, int hwndOwner, ref object[]
+		public void Execute(object Application, IntPtr hwndOwner, ref object[]
 			ContextParams, ref object[] CustomParams, ref EnvDTE.wizardResult retval)
 		{
             try

@@ -37,6 +37,7 @@ namespace Cyrarel.Unite.DevEnv
 		public AddInImpl AddIn = new AddInImpl();
 		public Hashtable OutputPanes = new Hashtable();
 		public ArrayList OpenedFiles = new ArrayList();
+		public ArrayList LaunchedWizards = new ArrayList();
 		public bool Quitted = false;
 
 		public DTEImpl()
@@ -173,6 +174,8 @@ namespace Cyrarel.Unite.DevEnv
 				}
 			}
 			IDTWizard wizard = (IDTWizard)CreateObject(wizardName);
+			Console.WriteLine("Launching " + wizardName + " from " + VSZFile);
+			LaunchedWizards.Add(wizardName);
 			object[] custom = customParams.ToArray();
 			wizardResult result = wizardResult.wizardResultFailure;
 			wizard.Execute(Automation, IntPtr.Zero, ref ContextParams, ref custom, ref result);
@@ -244,17 +247,33 @@ namespace Cyrarel.Unite.DevEnv
 			}
 		}
 
+		/// <summary>
+		/// Starts a new project's wizard as the New Project dialog does.
+		/// </summary>
+		public wizardResult NewProject(string vszFile, string projectName, string folder)
+		{
+			object[] context = new object[] {"{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", projectName, Path.GetFullPath(folder), BaseDir, true, projectName, false};
+			return LaunchWizard(vszFile, ref context);
+		}
+
+		/// <summary>
+		/// Starts an item's wizard on the startup project as the Add New Item dialog does.
+		/// </summary>
+		public wizardResult AddItem(string vszFile, string itemName)
+		{
+			ProjectImpl project = Solution.Startup;
+			object[] context = new object[] {"{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}", project.Name, Cyrarel.Unite.DevEnv.Automation.Wrap(project.ProjectItems, typeof(ProjectItems)), Path.GetDirectoryName(project.FullName), itemName, BaseDir, false};
+			return LaunchWizard(vszFile, ref context);
+		}
+
 		[STAThread]
 		public static int Main(string[] args)
 		{
 			DTEImpl dte = new DTEImpl();
-			object[] context;
 			if (args.Length == 4 && args[0] == "/newproject")
 			{
-				string solutionName = args[2];
-				context = new object[] {"{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", args[2], Path.GetFullPath(args[3]), BaseDir, true, solutionName, false};
 				dte.LoadAddIn();
-				Console.WriteLine("Wizard: " + dte.LaunchWizard(args[1], ref context));
+				Console.WriteLine("Wizard: " + dte.NewProject(args[1], args[2], args[3]));
 				return 0;
 			}
 			if (args.Length == 0)
@@ -262,7 +281,7 @@ namespace Cyrarel.Unite.DevEnv
 				Console.Error.WriteLine("Usage: devenv <project file> [command] | <project file> /additem <vsz> <name> | /newproject <vsz> <name> <folder>");
 				return 2;
 			}
-			ProjectImpl project = dte.Solution.Open(args[0]);
+			dte.Solution.Open(args[0]);
 			dte.LoadAddIn();
 			foreach (CommandImpl command in dte.Commands)
 			{
@@ -275,8 +294,7 @@ namespace Cyrarel.Unite.DevEnv
 			}
 			if (args.Length == 4 && args[1] == "/additem")
 			{
-				context = new object[] {"{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}", project.Name, project.ProjectItems, Path.GetDirectoryName(project.FullName), args[3], BaseDir, false};
-				Console.WriteLine("Wizard: " + dte.LaunchWizard(args[2], ref context));
+				Console.WriteLine("Wizard: " + dte.AddItem(args[2], args[3]));
 			}
 			return 0;
 		}
