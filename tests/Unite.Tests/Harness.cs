@@ -75,7 +75,7 @@ namespace Unite.Tests
 	}
 
 	/// <summary>
-	/// Each test class derives from it, so the harness is set up before a test's first call.
+	/// Each test class derives from it, so the sample drivers are registered for every test.
 	/// </summary>
 	public class UniteTest
 	{
@@ -86,15 +86,6 @@ namespace Unite.Tests
 
 	public static class Harness
 	{
-		static Harness()
-		{
-			// Keeps the machine's registry out of the tests: Mono reads this once per domain.
-			string registry = Path.Combine(Path.GetTempPath(), "unite-tests-registry");
-			if (Directory.Exists(registry))
-				Directory.Delete(registry, true);
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
-		}
-
 		public static string Dir
 		{
 			get { return UniteRegistryHLM.UniteRootDir; }
