@@ -81,6 +81,7 @@ namespace Unite.Tests
 	{
 		public UniteTest()
 		{
+			Harness.RegisterSamples();
 		}
 	}
 
