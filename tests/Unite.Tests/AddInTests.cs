@@ -122,34 +122,48 @@ namespace Unite.Tests
 		}
 
 		[Fact]
-		public void RemovesADriverThroughTheTreesContextMenu()
+		public void RemovesAndAddsADriverThroughTheTree()
 		{
-			new TestDriverRegistry().AddTestDriver("Remove.Me", Harness.Dir + "QuickStart.dll");
 			DTEImpl dte = new DTEImpl();
 			dte.Solution.Open(Project("Removing", "Library"));
 			Connect connect = Connect(dte);
+			bool added = false;
 			using (Harness.Answer(delegate(Form form)
 			{
+				if (form.Text == "Select test driver assembly")
+				{
+					foreach (Control control in form.Controls)
+						if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+							control.Text = Harness.Dir + "SharingData.dll";
+					Harness.Find<Button>(form, "Open").PerformClick();
+					added = true;
+					return;
+				}
 				TreeView tree = Harness.Find<TreeView>(form, null);
 				foreach (TreeNode prefix in tree.Nodes[0].Nodes)
-					if (prefix.Text == "Remove")
+					if (prefix.Text == "UniteSample" && !added)
 					{
 						prefix.Expand();
 						System.Drawing.Rectangle bounds = prefix.Nodes[0].Bounds;
 						typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] {new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + 2, 0)});
 						Assert.Equal("Remove Test Driver", tree.ContextMenu.MenuItems[0].Text);
 						tree.ContextMenu.MenuItems[0].PerformClick();
+						TestDriverRegistry removed = new TestDriverRegistry();
+						removed.Load();
+						Assert.Null(removed.Resolve("UniteSample.SharingTestDriverData"));
+						form.BeginInvoke((MethodInvoker)delegate { Harness.Find<TestDriverTreeCtrl>(form, null).AddTdToTdRegistry(); });
 						return;
 					}
-				form.Close();
+				if (added)
+					form.Close();
 			}))
 			{
 				Exec(connect, "Cmd_SetTC_OnStartupProj");
 			}
+			Assert.True(added);
 			TestDriverRegistry registry = new TestDriverRegistry();
 			registry.Load();
-			Assert.Null(registry.Resolve("Remove.Me"));
-			Assert.NotNull(registry.Resolve("QuickStart.MyFirstTestDriver"));
+			Assert.Equal(Harness.Dir + "SharingData.dll", registry.Resolve("UniteSample.SharingTestDriverData"));
 		}
 
 		[Fact]
