@@ -48,6 +48,23 @@ namespace Unite.Tests
 			connect.Exec(cCmd + command, vsCommandExecOption.vsCommandExecOptionDoDefault, ref varIn, ref varOut, ref handled);
 		}
 
+		/// <summary>
+		/// Executes the command, closing each message box it shows; returns their captions.
+		/// </summary>
+		private static object[] ExecClosingBoxes(Connect connect, string command)
+		{
+			ArrayList captions = new ArrayList();
+			using (Harness.Answer(delegate(Form form)
+			{
+				captions.Add(form.Text);
+				form.Close();
+			}))
+			{
+				Exec(connect, command);
+			}
+			return captions.ToArray();
+		}
+
 		private static string Captions(CommandBar bar)
 		{
 			string captions = "";
@@ -175,16 +192,7 @@ namespace Unite.Tests
 			Exec(connect, "Cmd_DevTest");
 			Assert.Equal("MenuBar MenuBar\r\nProject Project\r\nClass View Project Class View Project\r\nTools Tools\r\nUnite.NET Unite.NET\r\n", ((OutputWindowPaneImpl)dte.OutputPanes["Cyrarel"]).Text.ToString());
 
-			ArrayList captions = new ArrayList();
-			using (Harness.Answer(delegate(Form form)
-			{
-				captions.Add(form.Text);
-				form.Close();
-			}))
-			{
-				Exec(connect, "Cmd_ShowHelp");
-			}
-			Assert.Equal(new object[] {"No help available"}, captions.ToArray());
+			Assert.Equal(new object[] {"No help available"}, ExecClosingBoxes(connect, "Cmd_ShowHelp"));
 
 			Exec(connect, "Cmd_RemoveUnite");
 			Assert.True(dte.Quitted);
@@ -200,16 +208,7 @@ namespace Unite.Tests
 			DTEImpl dte = new DTEImpl();
 			dte.Solution.Open(Project("Program", "Exe"));
 			Connect connect = Connect(dte);
-			ArrayList captions = new ArrayList();
-			using (Harness.Answer(delegate(Form form)
-			{
-				captions.Add(form.Text);
-				form.Close();
-			}))
-			{
-				Exec(connect, "Cmd_SetTC_OnStartupProj");
-			}
-			Assert.Equal(new object[] {"Wrong project"}, captions.ToArray());
+			Assert.Equal(new object[] {"Wrong project"}, ExecClosingBoxes(connect, "Cmd_SetTC_OnStartupProj"));
 		}
 
 		[Fact]

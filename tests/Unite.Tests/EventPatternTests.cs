@@ -52,9 +52,7 @@ namespace Unite.Tests
 		public void MalformedPatternIsReportedAndTheRunGoesOn()
 		{
 			Recorder recorder = new Recorder();
-			TestDriverAdapter adapter = new TestDriverAdapter();
-			IUniteTestCaseControl control;
-			adapter.Init(1000, recorder, recorder, out control);
+			TestDriverAdapter adapter = Harness.Adapter(recorder);
 			new TestProxy(new MalformedPatterns(), adapter, adapter.EventMonitor).RunBody();
 			Assert.Equal("TEST_STEP:MissingTerm\n"
 				+ "error:etc_te_EVENTEXPR_ERR_SYNTAX_ERROR:Syntax error in the event pattern '[A] &&' at position 7: expected an event type in square brackets, found the end of the pattern.\n"

@@ -158,6 +158,17 @@ namespace Unite.Tests
 			return null;
 		}
 
+		/// <summary>
+		/// An adapter with the controller's sinks and no driver loaded.
+		/// </summary>
+		public static TestDriverAdapter Adapter(Recorder recorder)
+		{
+			TestDriverAdapter adapter = new TestDriverAdapter();
+			IUniteTestCaseControl control;
+			adapter.Init(1000, recorder, recorder, out control);
+			return adapter;
+		}
+
 		public static void RegisterSamples()
 		{
 			TestDriverRegistry registry = new TestDriverRegistry();

@@ -108,9 +108,7 @@ namespace Unite.Tests
 		public void ReportsUncaughtExceptionAndStopRequest()
 		{
 			Recorder recorder = new Recorder();
-			TestDriverAdapter adapter = new TestDriverAdapter();
-			IUniteTestCaseControl control;
-			adapter.Init(1000, recorder, recorder, out control);
+			TestDriverAdapter adapter = Harness.Adapter(recorder);
 			TestProxy proxy = new TestProxy(new Throwing(), adapter, adapter.EventMonitor);
 			proxy.RunBody();
 			Assert.Equal("TEST_STEP:Throw\nerror:etc_te_TESTEXECUTION_ERR_UNCAUGHT_EXCEPTION:An uncaught exception of type 'System.InvalidOperationException' occurred.", recorder.Text);
@@ -139,9 +137,7 @@ namespace Unite.Tests
 		{
 			File.WriteAllText(UniteRegistryHLM.UniteGlobalPropFile, "<GlobalProperties><Property Name='Host' Value='local'/><Property Name='Port' Value='80'/><Property Name='Ratio' Value='0.5'/></GlobalProperties>");
 			Recorder recorder = new Recorder();
-			TestDriverAdapter adapter = new TestDriverAdapter();
-			IUniteTestCaseControl control;
-			adapter.Init(1000, recorder, recorder, out control);
+			TestDriverAdapter adapter = Harness.Adapter(recorder);
 			string host;
 			int port;
 			double ratio;
