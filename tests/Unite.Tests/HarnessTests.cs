@@ -90,6 +90,7 @@ namespace Unite.Tests
 			LicensedAdapter adapter = new LicensedAdapter("QuickStart.MyFirstTestDriver", recorder, 3000);
 			adapter.TestProxy.RunInit();
 			adapter.RunTestCase("QuickStart.TestArrayList", recorder);
+			adapter.RunTestCase("QuickStart.TestString", recorder);
 			adapter.TestProxy.RunCleanup();
 			adapter.Terminate();
 			string text = recorder.Text;
@@ -97,7 +98,9 @@ namespace Unite.Tests
 			Assert.Contains("TEST_STEP:AddASecondItem\nTEST_EVALUATION_SATISFIED:'Hello' == 'Hello'#", text);
 			Assert.Contains("TEST_STEP:Read an item using an invalid key\nTEST_EVALUATION_SATISFIED:An expected exception of type 'System.ArgumentOutOfRangeException' occurred.\nTEST_STEP:SearchAnItem\n", text);
 			Assert.Contains("error:etc_te_EVALUATION_ERR_FAILED:search the item 'hello': actual -1, expected 0#", text);
-			Assert.EndsWith("TEST_STEP:Cleanup", text);
+			Assert.Contains("TEST_STEP:Cleanup\nTEST_STEP:AssignString\n", text);
+			Assert.EndsWith("TEST_STEP:Test the substring method using invalid parameters\nTEST_EVALUATION_SATISFIED:An expected exception of type 'System.ArgumentOutOfRangeException' occurred.", text);
+			Assert.Equal(1, Harness.Count(recorder, "error:"));
 			// The report names the line of the test's own call.
 			string[] line = text.Substring(text.IndexOf("Assign 'Hello'#")).Split('\n')[0].Split('#');
 			Assert.EndsWith("MyFirstTestDriver.cs", line[1]);
