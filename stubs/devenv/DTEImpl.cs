@@ -330,11 +330,6 @@ namespace Cyrarel.Unite.DevEnv
 			m_AddIn = addIn;
 		}
 
-		public int Count
-		{
-			get { return 1; }
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return new object[] {Automation.Wrap(m_AddIn, typeof(EnvDTE.AddIn))}.GetEnumerator();
@@ -533,11 +528,6 @@ namespace Cyrarel.Unite.DevEnv
 			get { return Path.GetFileNameWithoutExtension(m_FullName); }
 		}
 
-		public string UniqueName
-		{
-			get { return Name; }
-		}
-
 		public string FullName
 		{
 			get { return m_FullName; }
@@ -635,11 +625,6 @@ namespace Cyrarel.Unite.DevEnv
 		public ProjectImpl ContainingProject
 		{
 			get { return m_Project; }
-		}
-
-		public int Count
-		{
-			get { return m_Project.Items.Count; }
 		}
 
 		public ProjectItemImpl AddFromFile(string FileName)
@@ -742,11 +727,6 @@ namespace Cyrarel.Unite.DevEnv
 		public SelectedItemsImpl(ProjectImpl project)
 		{
 			m_Project = project;
-		}
-
-		public int Count
-		{
-			get { return (m_Project == null) ? 0 : 1; }
 		}
 
 		public IEnumerator GetEnumerator()
