@@ -22,6 +22,12 @@ namespace Unite.Tests
 		}
 
 		[BodyStep]
+		[EventPattern("[A] = 99999999999")]
+		public void TooManyOccurrences()
+		{
+		}
+
+		[BodyStep]
 		public void Next()
 		{
 		}
@@ -58,6 +64,8 @@ namespace Unite.Tests
 				+ "error:etc_te_EVENTEXPR_ERR_SYNTAX_ERROR:Syntax error in the event pattern '[A] &&' at position 7: expected an event type in square brackets, found the end of the pattern.\n"
 				+ "TEST_STEP:NoNumber\n"
 				+ "error:etc_te_EVENTEXPR_ERR_SYNTAX_ERROR:Lexical error in the event pattern '[A] = x' at position 7: unexpected 'x'.\n"
+				+ "TEST_STEP:TooManyOccurrences\n"
+				+ "error:etc_te_TESTEXECUTION_ERR_UNCAUGHT_EXCEPTION:An uncaught exception of type 'System.OverflowException' occurred.\n"
 				+ "TEST_STEP:Next", recorder.Text);
 			Assert.Throws<EventPatternParseException>(() => new ConjunctiveEvents("[A] [B]"));
 			Assert.Throws<EventPatternParseException>(() => new ConjunctiveEvents("[] && [B]"));

@@ -44,6 +44,15 @@ namespace Unite.Tests
 		}
 
 		[Fact]
+		public void DictionaryAdapterEnumeratesTheValues()
+		{
+			System.Collections.Hashtable table = new System.Collections.Hashtable();
+			table["Test.Driver"] = "/a/Driver.dll";
+			foreach (object value in new DictionaryEnumeratorValueAdapter(table))
+				Assert.Equal("/a/Driver.dll", value);
+		}
+
+		[Fact]
 		public void ReadsDriverMetadataByIdAndPath()
 		{
 			TestDriverAdapter byId = new TestDriverAdapter();
@@ -71,6 +80,15 @@ namespace Unite.Tests
 			Assert.Equal(3, count);
 			byId.NameExists("QuickStart.TestString");
 			Assert.Throws<COMException>(() => byId.NameExists("QuickStart.Missing"));
+
+			// A driver built in its own folder, beside the harness library only.
+			string folder = Path.Combine(Path.GetTempPath(), "UniteDriver");
+			Directory.CreateDirectory(folder);
+			File.Copy(Harness.Dir + "QuickStart.dll", Path.Combine(folder, "QuickStart.dll"), true);
+			File.Copy(Harness.Dir + "TestHarnessLibrary.dll", Path.Combine(folder, "TestHarnessLibrary.dll"), true);
+			TestDriverAdapter elsewhere = new TestDriverAdapter();
+			elsewhere.InitFromPath(Path.Combine(folder, "QuickStart.dll"));
+			Assert.Equal("QuickStart.MyFirstTestDriver", elsewhere.TestDriverInfo.TestDriverID);
 		}
 
 		[Fact]

@@ -3,12 +3,12 @@ namespace Cyrarel.Unite.Internal
 {
     // this class wraps the dictionary enumerator so that the value parameter
     // is returned instead if a DictionaryEntry.
-    public class DictionaryEnumeratorValueAdapter : IEnumerable
+    public class DictionaryEnumeratorValueAdapter : IEnumerable, IEnumerator
     {
         
         /// <summary>
-        /// Holds the enumerator taken once in the constructor, so every call to GetEnumerator hands
-        /// out this same instance and its position.
+        /// Holds the enumerator taken once in the constructor; GetEnumerator hands out this adapter,
+        /// which reads the same position.
         /// </summary>
         private IEnumerator _dictEnum;
 
@@ -21,7 +21,7 @@ namespace Cyrarel.Unite.Internal
         #region IEnumerable methods
         public IEnumerator GetEnumerator()
         {
-            return _dictEnum;
+            return this;
         }
         #endregion
         public bool MoveNext()

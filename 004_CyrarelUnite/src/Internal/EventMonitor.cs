@@ -185,15 +185,17 @@ namespace Cyrarel.Unite.Internal
             }
         }
         /// <summary>
-        /// Runs without the lock, so a state change between the read and the write can be
-        /// overwritten.
+        /// Runs under the lock, so a wait that is ending or starting sees the stop.
         /// </summary>
         public void Stop()
         {
-            EventMonitorState previousState = _state;
-            _state = EventMonitorState.Stop;
-            if(EventMonitorState.Observe == previousState)
-                _endObserveEvent.Set();
+            lock (this)
+            {
+                EventMonitorState previousState = _state;
+                _state = EventMonitorState.Stop;
+                if(EventMonitorState.Observe == previousState)
+                    _endObserveEvent.Set();
+            }
         }
         public void DeleteEventPattern()
         {

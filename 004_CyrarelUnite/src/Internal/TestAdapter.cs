@@ -158,6 +158,11 @@ namespace Cyrarel.Unite.Internal
 					, "The value '" + property + "' cannot be converted to a int");
 			  }
 		  }
+		  catch (StopTestExecutionException)
+		  {
+			  // A stop asked on the conversion error is not reported a second time.
+			  throw;
+		  }
 		  catch (Exception e)
 		  {
 			  FireError(ErrorType.PropertyError, e.Message);
@@ -183,6 +188,11 @@ namespace Cyrarel.Unite.Internal
 				  FireError(ErrorType.PropertyError
 					, "The value '" + property + "' cannot be converted to a double.");
 			  }
+		  }
+		  catch (StopTestExecutionException)
+		  {
+			  // A stop asked on the conversion error is not reported a second time.
+			  throw;
 		  }
 		  catch (Exception e)
 		  {

@@ -73,8 +73,8 @@ namespace Cyrarel.Unite.Internal
 				// Create AppDomain
 				AppDomainSetup DomainSetup = new AppDomainSetup();
 				DomainSetup.ApplicationBase = m_TestDriverFileInfo.DirectoryName;
-                // Lets the driver domain also probe the host's base directory, so it can find this
-                // adapter assembly.
+                // The host's base directory is probed only where it lies below the driver's folder,
+                // so this adapter assembly is created from its own file below.
                 DomainSetup.PrivateBinPath = AppDomain.CurrentDomain.BaseDirectory;
 				m_TestDomain = AppDomain.CreateDomain("TestDomain", null, DomainSetup);
 				//Make sure the instance doesn't time out
@@ -82,8 +82,17 @@ namespace Cyrarel.Unite.Internal
 				//Create RemoteTestDriver object
 				object[] args = new object[] {m_TestDriverAssemblyName};
 				// The proxy is built inside the new domain from this same assembly, so the driver
-				// assembly is loaded there and not here.
-				m_RemoteTestDriver = ((RemoteTestDriver)m_TestDomain.CreateInstanceAndUnwrap(Assembly.GetExecutingAssembly().FullName, "Cyrarel.Unite.Internal.RemoteTestDriver", false, 0, null, args, null, null, null));
+				// assembly is loaded there and not here. A failure unloads the new domain again.
+				try
+				{
+					m_RemoteTestDriver = ((RemoteTestDriver)m_TestDomain.CreateInstanceFromAndUnwrap(Assembly.GetExecutingAssembly().Location, "Cyrarel.Unite.Internal.RemoteTestDriver", false, 0, null, args, null, null, null));
+				}
+				catch
+				{
+					AppDomain.Unload(m_TestDomain);
+					m_TestDomain = null;
+					throw;
+				}
 
 				m_DomainLoaded = true;
 			}

@@ -91,37 +91,40 @@ namespace Cyrarel.Unite.Internal {
             // FileShare.None locks the file for the whole read-modify-write, so concurrent writers
             // fail to open it.
             System.IO.FileStream fs = new System.IO.FileStream(this.fileLocation, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None);
-
-            doc.Load(fs);
-
-            string xpath = string.Format("//{0}/{1}", tagTDRegistry, 
-                tagTestDriver);
-
             XmlElement xmlTd = null;
-            foreach (XmlNode tdNode in doc.SelectNodes(xpath)) {
-                XmlElement tdElement = tdNode as XmlElement;
-                // Only the first matching entry is updated; later duplicates stay untouched.
-                if (tdElement != null && tdElement.GetAttribute(attrTestDriverID) == TestDriverID) {
-                    xmlTd = tdElement;
-                    break;
+            try {
+                doc.Load(fs);
+
+                string xpath = string.Format("//{0}/{1}", tagTDRegistry, 
+                    tagTestDriver);
+
+                foreach (XmlNode tdNode in doc.SelectNodes(xpath)) {
+                    XmlElement tdElement = tdNode as XmlElement;
+                    // Only the first matching entry is updated; later duplicates stay untouched.
+                    if (tdElement != null && tdElement.GetAttribute(attrTestDriverID) == TestDriverID) {
+                        xmlTd = tdElement;
+                        break;
+                    }
                 }
-            }
-            if (xmlTd == null) {
-                XmlElement newTd = doc.CreateElement(tagTestDriver);
-                newTd.SetAttribute(attrTestDriverID, TestDriverID);
-                newTd.SetAttribute(attrTestDriverAssembly, AssemblyPath);
+                if (xmlTd == null) {
+                    XmlElement newTd = doc.CreateElement(tagTestDriver);
+                    newTd.SetAttribute(attrTestDriverID, TestDriverID);
+                    newTd.SetAttribute(attrTestDriverAssembly, AssemblyPath);
 
-                doc.DocumentElement.AppendChild(newTd);
-            }
-            else {
-                xmlTd.SetAttribute(attrTestDriverAssembly, AssemblyPath);
-            }
+                    doc.DocumentElement.AppendChild(newTd);
+                }
+                else {
+                    xmlTd.SetAttribute(attrTestDriverAssembly, AssemblyPath);
+                }
 
-            // Truncates before saving so a shorter document leaves no old bytes behind.
-            fs.SetLength(0);
-            doc.Save(fs);
-
-            fs.Close();
+                // Truncates before saving so a shorter document leaves no old bytes behind.
+                fs.SetLength(0);
+                doc.Save(fs);
+            }
+            finally {
+                // Closed on every path, so a failure leaves the file unlocked.
+                fs.Close();
+            }
 
             lock (this.testDrivers) {
                 // The memory table is changed only after the file is written.
@@ -140,30 +143,32 @@ namespace Cyrarel.Unite.Internal {
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             System.IO.FileStream fs = new System.IO.FileStream(this.fileLocation, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None);
+            try {
+                doc.Load(fs);
 
-            doc.Load(fs);
+                string xpath = string.Format("//{0}/{1}", tagTDRegistry, 
+                    tagTestDriver);
 
-            string xpath = string.Format("//{0}/{1}", tagTDRegistry, 
-                tagTestDriver);
+                // Matches are collected first because removing nodes while iterating SelectNodes would
+                // disturb the enumeration.
+                ArrayList tdNodes = new ArrayList();
+                foreach (XmlNode tdNode in doc.SelectNodes(xpath)) {
+                    XmlElement tdElement = tdNode as XmlElement;
+                    if (tdElement != null && tdElement.GetAttribute(attrTestDriverID) == TestDriverID)
+                        tdNodes.Add(tdNode);
+                }
 
-            // Matches are collected first because removing nodes while iterating SelectNodes would
-            // disturb the enumeration.
-            ArrayList tdNodes = new ArrayList();
-            foreach (XmlNode tdNode in doc.SelectNodes(xpath)) {
-                XmlElement tdElement = tdNode as XmlElement;
-                if (tdElement != null && tdElement.GetAttribute(attrTestDriverID) == TestDriverID)
-                    tdNodes.Add(tdNode);
+                foreach (XmlNode tdNode in tdNodes) {
+                    // Entries nested deeper than the root are matched but not removed here.
+                    doc.DocumentElement.RemoveChild(tdNode);
+                }
+
+                fs.SetLength(0);
+                doc.Save(fs);
             }
-
-            foreach (XmlNode tdNode in tdNodes) {
-                // Entries nested deeper than the root are matched but not removed here.
-                doc.DocumentElement.RemoveChild(tdNode);
+            finally {
+                fs.Close();
             }
-
-            fs.SetLength(0);
-            doc.Save(fs);
-
-            fs.Close();
 
             lock (this.testDrivers) {
                 // Removing an absent ID is a no-op.

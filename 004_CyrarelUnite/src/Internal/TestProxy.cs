@@ -94,16 +94,17 @@ namespace Cyrarel.Unite.Internal
 					{
 						
 						// Exceptions thrown outside the invoked method have no InnerException and
-						// would throw here.
+						// stand for themselves.
+						Exception thrown = (e.InnerException != null) ? e.InnerException : e;
 						if(testStepInfo.ExpectedException != null &&
-						   testStepInfo.ExpectedException.IsAssignableFrom(e.InnerException.GetType()))
+						   testStepInfo.ExpectedException.IsAssignableFrom(thrown.GetType()))
 						{
-							String info = String.Format("An expected exception of type '{0}' occurred.", e.InnerException.GetType());
+							String info = String.Format("An expected exception of type '{0}' occurred.", thrown.GetType());
 							_context.EvaluationSatisfied(info, null);
 						}
 						else
 						{
-							String info = String.Format("An uncaught exception of type '{0}' occurred.", e.InnerException.GetType());
+							String info = String.Format("An uncaught exception of type '{0}' occurred.", thrown.GetType());
 							_context.Error(ErrorType.UncaughtException, info, null);
 						}
 					}

@@ -58,7 +58,7 @@ namespace Cyrarel.Unite.Internal
         public TestStepInfo(string methodName, string testStepName)
         {
             if (null == methodName)
-                throw new ArgumentNullException("The method name cannot be null");
+                throw new ArgumentNullException("methodName", "The method name cannot be null");
 
             _methodName = methodName;
             _testStepName = testStepName;
