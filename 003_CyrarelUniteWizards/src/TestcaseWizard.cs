@@ -229,8 +229,12 @@ namespace Cyrarel.Unite.Wizards
 						m_CurrProject = GetStartupProject(m_DTE);
 					}
 
-					// If no startup project was found either, m_CurrProject is null here and this
-					// access throws.
+					// No startup project was found either.
+					if (m_CurrProject == null)
+					{
+						throw new WizardException("There is no valid project to add a test case!");
+					}
+
 					if (m_CurrProject.Kind == "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}" 
 						|| m_CurrProject.Kind == "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}") 
 					{

@@ -130,8 +130,8 @@ namespace Cyrarel.Unite.Wizards
 			// language, not just match the namespace pattern.
 			bool isValidName = cg.IsValidIdentifier(txtTestCaseName.Text);
 
-			// Validate namespace name
-			System.Text.RegularExpressions.Regex regNamspace = new System.Text.RegularExpressions.Regex("^[a-zA-Z0-9._]+$");
+			// Validate namespace name: identifiers that do not start with a digit, joined by single dots
+			System.Text.RegularExpressions.Regex regNamspace = new System.Text.RegularExpressions.Regex("^[a-zA-Z_][a-zA-Z0-9_]*(\\.[a-zA-Z_][a-zA-Z0-9_]*)*$");
 
 			if (regNamspace.IsMatch(txtNamespace.Text) && isValidName != false) 
 			{

@@ -845,9 +845,10 @@ namespace Cyrarel.Unite.DevEnv
 			System.Diagnostics.Process process = System.Diagnostics.Process.Start(start);
 			if (WaitForBreakOrEnd)
 			{
-				Output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+				string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
 				process.WaitForExit();
-				Console.Write(Output);
+				Output += output;
+				Console.Write(output);
 			}
 		}
 	}

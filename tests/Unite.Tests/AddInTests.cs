@@ -109,7 +109,7 @@ namespace Unite.Tests
 			string config = Path.GetDirectoryName(project) + "\\Chosen_UniteConfig.xml";
 			File.Delete(config);
 
-			using (Harness.Answer(delegate(Form form)
+			Action<Form> choose = delegate(Form form)
 			{
 				TreeView tree = Harness.Find<TreeView>(form, null);
 				foreach (TreeNode prefix in tree.Nodes[0].Nodes)
@@ -121,7 +121,8 @@ namespace Unite.Tests
 								tree.SelectedNode = testCase;
 					}
 				Harness.Find<Button>(form, "&OK").PerformClick();
-			}))
+			};
+			using (Harness.Answer(choose))
 			{
 				Exec(connect, "Cmd_SetTC_OnStartupProj");
 			}
@@ -135,6 +136,17 @@ namespace Unite.Tests
 			Assert.Equal(Harness.Dir + "tccex.exe", startup.Item("StartProgram").Value);
 			Assert.Equal("\"" + config + "\"", startup.Item("StartArguments").Value);
 			Assert.Equal(VSLangProj.prjStartAction.prjStartActionProgram, startup.Item("StartAction").Value);
+			Assert.Equal("There is no valid license.\n", dte.Debugger.Output);
+
+			// Executed with no test case set: chosen with immediate execution, it runs once.
+			File.Delete(config);
+			dte.Debugger.Output = "";
+			UniteRegistryHCU.ExecImmediatly = true;
+			using (Harness.Answer(choose))
+			{
+				Exec(connect, "Cmd_ExecTC_OnStartupProj");
+			}
+			UniteRegistryHCU.ExecImmediatly = false;
 			Assert.Equal("There is no valid license.\n", dte.Debugger.Output);
 		}
 
@@ -184,6 +196,45 @@ namespace Unite.Tests
 		}
 
 		[Fact]
+		public void ListsAndRemovesADriverWhoseIdHasNoDot()
+		{
+			new TestDriverRegistry().AddTestDriver("PlainDriver", Harness.Dir + "QuickStart.dll");
+			DTEImpl dte = new DTEImpl();
+			dte.Solution.Open(Project("Plain", "Library"));
+			Connect connect = Connect(dte);
+			string listed = null;
+			using (Harness.Answer(delegate(Form form)
+			{
+				TreeView tree = Harness.Find<TreeView>(form, null);
+				listed = "";
+				TreeNode plain = null;
+				foreach (TreeNode prefix in tree.Nodes[0].Nodes)
+					foreach (TreeNode driver in prefix.Nodes)
+					{
+						listed += prefix.Text + "." + driver.Text + ";";
+						if (prefix.Text == "")
+							plain = driver;
+					}
+				plain.Parent.Expand();
+				plain.Expand();
+				listed += plain.Nodes.Count;
+				System.Drawing.Rectangle bounds = plain.Bounds;
+				typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] {new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + 2, 0)});
+				tree.ContextMenu.MenuItems[0].PerformClick();
+				form.Close();
+			}))
+			{
+				Exec(connect, "Cmd_SetTC_OnStartupProj");
+			}
+			string[] drivers = listed.Split(';');
+			Array.Sort(drivers);
+			Assert.Equal(new string[] {".PlainDriver", "3", "QuickStart.MyFirstTestDriver", "UniteSample.SharingTestDriverData"}, drivers);
+			TestDriverRegistry registry = new TestDriverRegistry();
+			registry.Load();
+			Assert.Null(registry.Resolve("PlainDriver"));
+		}
+
+		[Fact]
 		public void DevTestHelpAndRemoveUnite()
 		{
 			DTEImpl dte = new DTEImpl();
@@ -197,6 +248,30 @@ namespace Unite.Tests
 			Exec(connect, "Cmd_RemoveUnite");
 			Assert.True(dte.Quitted);
 			Assert.Equal(2, dte.Commands.Count);
+			_CommandBars bars = (_CommandBars)dte.CommandBars;
+			Assert.Equal("", Captions(bars["Project"]) + Captions(bars["Class View Project"]) + Captions(bars["Tools"]));
+			Assert.Throws<ArgumentException>(() => bars["Unite.NET"]);
+		}
+
+		[Fact]
+		public void UnloadedByTheUserAfterALaterConnect()
+		{
+			DTEImpl dte = new DTEImpl();
+			dte.Solution.Open(Project("Later", "Library"));
+			dte.LoadAddIn();
+			Connect connect = new Connect();
+			Array custom = new object[0];
+			connect.OnConnection(dte.Automation, ext_ConnectMode.ext_cm_AfterStartup, Automation.Wrap(dte.AddIn, typeof(AddIn)), ref custom);
+			ArrayList captions = new ArrayList();
+			using (Harness.Answer(delegate(Form form)
+			{
+				captions.Add(form.Text);
+				form.Close();
+			}))
+			{
+				connect.OnDisconnection(ext_DisconnectMode.ext_dm_UserClosed, ref custom);
+			}
+			Assert.Empty(captions);
 			_CommandBars bars = (_CommandBars)dte.CommandBars;
 			Assert.Equal("", Captions(bars["Project"]) + Captions(bars["Class View Project"]) + Captions(bars["Tools"]));
 			Assert.Throws<ArgumentException>(() => bars["Unite.NET"]);

@@ -172,12 +172,14 @@ namespace UniteExAddIn
                         Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VisualStudio\7.0\Addins\UniteExAddIn.Connect",true);
 
                         key.SetValue("LoadBehavior", 0);
+                        key.Close();
                     }
                     else if (m_applicationObject.Version == "7.10")
                     {
                         Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\VisualStudio\7.1\Addins\UniteExAddIn.Connect",true);
 
                         key.SetValue("LoadBehavior", 0);
+                        key.Close();
                     }
                 }
                 catch (Exception)
@@ -408,10 +410,12 @@ namespace UniteExAddIn
             m_Vc7Env = new Vc7Env(m_applicationObject);
             m_UniteEnv = new UniteEnv(m_applicationObject);
             
-            // Commands and menus are built only in UISetup and Startup modes. In other connect
-            // modes only the environment wrappers are created.
+            // Commands and menus are built, or found from an earlier load, in UISetup, Startup and
+            // AfterStartup modes, so a later unload can remove them. In other connect modes only
+            // the environment wrappers are created.
             if (connectMode == Extensibility.ext_ConnectMode.ext_cm_UISetup ||
-                connectMode == Extensibility.ext_ConnectMode.ext_cm_Startup)
+                connectMode == Extensibility.ext_ConnectMode.ext_cm_Startup ||
+                connectMode == Extensibility.ext_ConnectMode.ext_cm_AfterStartup)
             {
                 // The default registry values are created before the commands are built.
                 UniteRegistryHLM.CreateDefaultRegistry();
@@ -819,10 +823,8 @@ namespace UniteExAddIn
                 msg += "\r\nStartup project";
             else
                 msg += "\r\nSelected project";
-            // No line break is added after the project type, so "Projectfolder" follows it on the
-            // same line.
             msg += "\r\nProjecttype : " + m_projType.ToString();
-            msg += "Projectfolder = " + ProjectFolder;
+            msg += "\r\nProjectfolder = " + ProjectFolder;
             return msg;
         }
     }

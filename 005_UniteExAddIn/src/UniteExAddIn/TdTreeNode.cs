@@ -11,9 +11,9 @@ namespace UniteExAddIn
 
 		public string TdId
 		{
-			// Rebuilds the full id: prefix "A" and id "B" give "A.B". OnRemoveTd passes this form
-			// to the registry.
-			get { return m_tdPrefix + "." + m_tdId; }
+			// Rebuilds the full id: prefix "A" and id "B" give "A.B", the empty prefix gives "B".
+			// OnRemoveTd passes this form to the registry.
+			get { return (m_tdPrefix.Length > 0) ? m_tdPrefix + "." + m_tdId : m_tdId; }
 		}
  
 		/// <summary>

@@ -102,9 +102,9 @@ namespace UniteExAddIn
 		private void ExpandTd(string Td)
 		{
 			// Splits at the first dot: "A.B.C" gives prefix "A" and driver "B.C". An id without a
-			// dot makes Substring throw.
+			// dot has the empty prefix.
 			int index       = Td.IndexOf( '.' );
-			string prefix   = Td.Substring(0, index);
+			string prefix   = (index < 0) ? "" : Td.Substring(0, index);
 			string sTd      = Td.Substring(index+1);
 
 			System.Windows.Forms.TreeNode prefixNode = GetChildByName(TreeRootNode, prefix);
@@ -129,7 +129,7 @@ namespace UniteExAddIn
 			{
 				string sTD = currQtc.TestDriverId;
 				int index = sTD.IndexOf( '.' );
-				string prefix = sTD.Substring(0, index);
+				string prefix = (index < 0) ? "" : sTD.Substring(0, index);
 				string td = sTD.Substring(index+1);
 				System.Windows.Forms.TreeNode prefixNode = GetChildByName(TreeRootNode, prefix);
 				if (prefixNode != null)
@@ -165,7 +165,7 @@ namespace UniteExAddIn
 		public void ReloadTD( string aTDId )
 		{
 			int index         = aTDId.IndexOf( '.' );
-			string prefix     = aTDId.Substring(0, index);
+			string prefix     = (index < 0) ? "" : aTDId.Substring(0, index);
 			string td         = aTDId.Substring(index+1);
 			InsertPrefixAndTd(TreeRootNode, prefix, td);
 		}
@@ -498,10 +498,10 @@ namespace UniteExAddIn
 		{
 			TreeNode tn = e.Node;
 			// Loads only while the lone placeholder is present, so later expands do not reload.
-			// The id comes from the parent and node text: "A" and "B" give "A.B".
+			// Only driver nodes hold the placeholder; the id comes from the driver node.
 			if (tn.Nodes.Count == 1 && (string)tn.Nodes[0].Tag == cDummyTag)
 			{
-				string sTD = tn.Parent.Text + "." + tn.Text;
+				string sTD = ((TdTreeNode)tn).TdId;
 				Cursor saveCursor = Cursor.Current;
 				Cursor.Current = Cursors.WaitCursor;
 				tn.Nodes.Clear();

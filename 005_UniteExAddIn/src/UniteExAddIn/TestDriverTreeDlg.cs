@@ -129,6 +129,7 @@ namespace UniteExAddIn
 
 		protected override void OnLoad(System.EventArgs e)
 		{
+			base.OnLoad(e);
 			// Attached before the reload, so the preselection already enables OK.
 			this.testDriverTreeCtrl1.TestCaseSelected += new TestDriverTreeCtrl.TestCaseSelectedEventHandler(OnTestCaseSelected);
 			this.cboExecImmediatly.Checked = UniteRegistryHCU.ExecImmediatly;

@@ -71,6 +71,7 @@ namespace UniteExAddIn
 			else
 				retVal = false;
 
+			dlg.Dispose();
 			return retVal;
 		}
 
@@ -78,19 +79,15 @@ namespace UniteExAddIn
 		{
 			bool ret = true;
 
-			// With no test case chosen yet the dialog is shown first, and a cancel stops
-			// execution.
+			// With no test case chosen yet the dialog is shown first; a cancel stops execution,
+			// and so does an immediate execution, which the dialog has already started.
 			if (!currTdProj.TestCaseSet)
 			{
-				ret = ChooseQTC(currTdProj);
+				ret = ChooseQTC(currTdProj) && !UniteRegistryHCU.ExecImmediatly;
 			}
 
 			if (ret)
 			{
-				// The trace directory has to exist before the runner starts writing to it.
-				if (!System.IO.Directory.Exists(cTraceOuptutDir))
-					System.IO.Directory.CreateDirectory(cTraceOuptutDir);
-
 				if (currTdProj.UniteConfigFileAvailable)
 				{
 					ExecuteQTC(currTdProj.UniteConfigFileName);
@@ -104,6 +101,10 @@ namespace UniteExAddIn
 
 		public void ExecuteQTC(string uniteConfigFileName)
 		{
+			// The trace directory has to exist before the runner starts writing to it.
+			if (!System.IO.Directory.Exists(cTraceOuptutDir))
+				System.IO.Directory.CreateDirectory(cTraceOuptutDir);
+
 			// The tools directory value is concatenated with no separator, so it must already end
 			// with a backslash.
 			string cmdPath = UniteRegistryHLM.UniteToolsDir + cTccEx;

@@ -38,7 +38,10 @@ namespace Cyrarel.Unite.Resource
 			Bitmap myBitmap = LoadBitmap(bmpName);
 			if (myBitmap != null)
 			{
-				return ImageHelper.ImageToIpicture(myBitmap);
+				// The picture holds its own copy, so the bitmap is released here.
+				IPictureDisp picture = ImageHelper.ImageToIpicture(myBitmap);
+				myBitmap.Dispose();
+				return picture;
 			}
 			else
 			{
