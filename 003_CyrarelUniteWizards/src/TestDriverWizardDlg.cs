@@ -116,7 +116,7 @@ namespace Cyrarel.Unite.Wizards
 			txtNamespace.Text = txtNamespace.Text.Trim();
 			// validate prefix and driver name ; remark: name can start with digits...
 			System.Text.RegularExpressions.Regex regName = new System.Text.RegularExpressions.Regex("^[a-zA-Z0-9._]+$");
-			System.Text.RegularExpressions.Regex regNamespace = new System.Text.RegularExpressions.Regex("^[a-zA-Z_][a-zA-Z0-9_]*(\\.[a-zA-Z_][a-zA-Z0-9_]*)*$");
+			System.Text.RegularExpressions.Regex regNamespace = new System.Text.RegularExpressions.Regex(TestCaseWizardDlg.cNamespacePattern);
 
 			// Every field must be non-empty and use only letters, digits, "_" and "."; the name
 			// may start with a digit, the namespace is identifiers joined by single dots.

@@ -77,6 +77,12 @@ namespace Cyrarel.Unite.Wizards
 		/// rules.
 		/// </summary>
 		private bool _isVBProj = false;
+
+		/// <summary>
+		/// A namespace: identifiers that do not start with a digit, joined by single dots. The test
+		/// driver dialog checks its namespace with it too.
+		/// </summary>
+		public const string cNamespacePattern = "^[a-zA-Z_][a-zA-Z0-9_]*(\\.[a-zA-Z_][a-zA-Z0-9_]*)*$";
 	
 		public TestCaseWizardDlg(bool isVBProj)
 		{
@@ -130,8 +136,8 @@ namespace Cyrarel.Unite.Wizards
 			// language, not just match the namespace pattern.
 			bool isValidName = cg.IsValidIdentifier(txtTestCaseName.Text);
 
-			// Validate namespace name: identifiers that do not start with a digit, joined by single dots
-			System.Text.RegularExpressions.Regex regNamspace = new System.Text.RegularExpressions.Regex("^[a-zA-Z_][a-zA-Z0-9_]*(\\.[a-zA-Z_][a-zA-Z0-9_]*)*$");
+			// Validate namespace name
+			System.Text.RegularExpressions.Regex regNamspace = new System.Text.RegularExpressions.Regex(cNamespacePattern);
 
 			if (regNamspace.IsMatch(txtNamespace.Text) && isValidName != false) 
 			{
