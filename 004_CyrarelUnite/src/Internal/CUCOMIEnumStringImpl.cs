@@ -4,24 +4,16 @@ using System.Runtime.InteropServices;
 namespace Cyrarel.Unite.Internal
 {
 	/// <summary>
-	/// Fills a string enumerator from one text.
-	/// </summary>
-	public interface IInitEnumStringImpl
-	{
-		/// <summary>
-		/// Splits Strings at every character of Separator; empty parts are dropped.
-		/// </summary>
-		void InitStrings(string Strings, string Separator);
-	}
-
-	/// <summary>
 	/// The UCOMIEnumString handed to the controller for the test case names.
 	/// </summary>
-	public class CUCOMIEnumStringImpl : UCOMIEnumString, IInitEnumStringImpl
+	public class CUCOMIEnumStringImpl : UCOMIEnumString
 	{
 		protected string[] m_Strings = new string[0];
 		protected int m_Pos = 0;
 
+		/// <summary>
+		/// Splits Strings at every character of Separator; empty parts are dropped.
+		/// </summary>
 		public void InitStrings(string Strings, string Separator)
 		{
 			m_Strings = Strings.Split(Separator.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);

@@ -20,7 +20,7 @@ namespace Cyrarel.Unite.Internal
         ArrayList _allowedEvents = new ArrayList();
         public override bool Satisfied
         {
-            get { return (0 == _requiredEvents.Count) ? true : false; }
+            get { return 0 == _requiredEvents.Count; }
         }
         public ConjunctiveEvents(string eventPattern)
         {
@@ -53,21 +53,21 @@ namespace Cyrarel.Unite.Internal
             RelationalOperator oprForm = RelationalOperator.Equal;
             string occurrences = "1";
 
-            // Rule indices 3, 4 and 5 are "type = n", "type >= n" and a bare "type"; a bare type
+            // The relational rules are "type = n", "type >= n" and a bare "type"; a bare type
             // means exactly 1. Other rules only recurse into their children.
             switch (r.ParentRule.TableIndex)
             {
-                case 3:
+                case (int)Rules.RULE_RELEXP_EVENTTYPELITERAL_EQ_INTNUMBER:
                     eventType =  (string)((Token)r.Tokens[0]).Data;
                     oprForm = RelationalOperator.Equal;
                     occurrences = (string)((Token)r.Tokens[2]).Data;                    
                     break;
-                case 4:
+                case (int)Rules.RULE_RELEXP_EVENTTYPELITERAL_GTEQ_INTNUMBER:
                     eventType = (string)((Token)r.Tokens[0]).Data;
                     oprForm = RelationalOperator.GreaterEqual;
                     occurrences = (string)((Token)r.Tokens[2]).Data;                    
                     break;
-                case 5:
+                case (int)Rules.RULE_RELEXP_EVENTTYPELITERAL:
                     eventType = (string)((Token)r.Tokens[0]).Data;
                     oprForm = RelationalOperator.Equal;
                     break;

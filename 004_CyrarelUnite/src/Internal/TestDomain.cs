@@ -26,10 +26,10 @@ namespace Cyrarel.Unite.Internal
             r.Load();
 			// A null result means the ID is not registered; the constructor then throws instead of
 			// leaving the object half built.
-			string m_TDCodeBase = r.Resolve(TestDriverID);
+			string tdCodeBase = r.Resolve(TestDriverID);
 
-			if (m_TDCodeBase != null) 
-				InitFromCodeBase(m_TDCodeBase);
+			if (tdCodeBase != null) 
+				InitFromCodeBase(tdCodeBase);
 			else
 				throw new UniteException(TEnumUniteHRDef.UNITE_E_TESTDRIVER_ERROR, "The test driver ID '" + TestDriverID + "' does not exist in the test driver registry.");
 		}

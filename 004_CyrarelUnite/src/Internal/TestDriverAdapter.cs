@@ -128,8 +128,8 @@ namespace Cyrarel.Unite.Internal
 					strBuf.Append(" ");
 				}
 				CUCOMIEnumStringImpl enumStrings = new CUCOMIEnumStringImpl();
-				((IInitEnumStringImpl)enumStrings).InitStrings(strBuf.ToString(), " ");
-				m_TestCaseNameColl = (UCOMIEnumString)enumStrings;
+				enumStrings.InitStrings(strBuf.ToString(), " ");
+				m_TestCaseNameColl = enumStrings;
 			}
 			Names = m_TestCaseNameColl;
 		}

@@ -70,8 +70,8 @@ namespace Cyrarel.Unite.Internal
 						strBuf.Append(this.m_TestCaseNames[i]);
 						strBuf.Append(" ");
 					}
-					((IInitEnumStringImpl)enumStrings).InitStrings(strBuf.ToString(), " ");
-					m_TestCaseNameColl = (UCOMIEnumString) enumStrings;
+					enumStrings.InitStrings(strBuf.ToString(), " ");
+					m_TestCaseNameColl = enumStrings;
 				}
 				return m_TestCaseNameColl;
 			}
