@@ -197,21 +197,21 @@ namespace UniteExAddIn
             Microsoft.Office.Core.CommandBarButton commandButton = null;
             // The caption is the lookup key, so a button already on the toolbar from an earlier
             // load is reused and not added twice; if several share a caption, the last one wins.
-            foreach (Microsoft.Office.Core.CommandBarControl bar in m_UniteCommandBar.Controls)
+            foreach (Microsoft.Office.Core.CommandBarControl cmdBarCtrl in m_UniteCommandBar.Controls)
             {
-                if (bar.Caption == caption)
-                    commandButton = (Microsoft.Office.Core.CommandBarButton)bar;
+                if (cmdBarCtrl.Caption == caption)
+                    commandButton = (Microsoft.Office.Core.CommandBarButton)cmdBarCtrl;
             }
             if (commandButton == null)
             {
-                Cyrarel.Unite.Resource.ResourceManager alm = new Cyrarel.Unite.Resource.ResourceManager();
+                Cyrarel.Unite.Resource.ResourceManager resMgr = new Cyrarel.Unite.Resource.ResourceManager();
 
                 // New buttons are appended after the last existing control, so the toolbar keeps
                 // the order of the calls in CreateAllUniteCommands: Go, Choose, Add, Help.
                 commandButton = (Microsoft.Office.Core.CommandBarButton)cmd.AddControl(m_UniteCommandBar, m_UniteCommandBar.Controls.Count + 1);
                 commandButton.Style = Microsoft.Office.Core.MsoButtonStyle.msoButtonIcon;
-                commandButton.Picture = alm.LoadBmpFromResource("UniteExAddIn.embeddedRes." + shortBmpName + ".bmp");
-                commandButton.Mask = alm.LoadBmpFromResource("UniteExAddIn.embeddedRes." + shortBmpName + "Mask.bmp");
+                commandButton.Picture = resMgr.LoadBmpFromResource("UniteExAddIn.embeddedRes." + shortBmpName + ".bmp");
+                commandButton.Mask = resMgr.LoadBmpFromResource("UniteExAddIn.embeddedRes." + shortBmpName + "Mask.bmp");
                 commandButton.Caption = caption;
             }
             return commandButton;
@@ -233,9 +233,8 @@ namespace UniteExAddIn
             }
             catch (Exception)
             {
-                // The lookup name must match FullyQualifiedCmd, or the existing command is not
-                // found and the field stays null.
-                cmd = m_applicationObject.Commands.Item("UniteExAddIn.Connect." + cmdName, 0);
+                // The existing command is looked up by its full name.
+                cmd = m_applicationObject.Commands.Item(FullyQualifiedCmd(cmdName), 0);
             }
             return cmd;
         }
@@ -281,13 +280,13 @@ namespace UniteExAddIn
                 // The Project context menu is scanned by caption so a reload does not add
                 // duplicate entries. Because the startup and selected commands share captions, an
                 // existing item of either kind counts as present.
-                foreach (Microsoft.Office.Core.CommandBarControl attable in CmdBarProject.Controls)
+                foreach (Microsoft.Office.Core.CommandBarControl cmdBarCtrl in CmdBarProject.Controls)
                 {
-                    if (attable.Caption == cCtxMenuExecTC)
+                    if (cmdBarCtrl.Caption == cCtxMenuExecTC)
                         existCtxMenuExecTestCase = true;
-                    if (attable.Caption == cCtxMenuSetTC)
+                    if (cmdBarCtrl.Caption == cCtxMenuSetTC)
                         existCtxMenuSetTestCase = true;
-                    if (attable.Caption == cCtxMenuAddTC)
+                    if (cmdBarCtrl.Caption == cCtxMenuAddTC)
                         existCtxMenuAddTestCase = true;
                 }
                 if (!existCtxMenuSetTestCase)
@@ -295,7 +294,7 @@ namespace UniteExAddIn
                     // Set, Execute and Add go to positions 3, 4 and 5 in this order; each later
                     // insert relies on the one before it already being in place. BeginGroup draws
                     // a separator above the first one.
-                    var cbr = (Microsoft.Office.Core.CommandBarControl)m_cmdSetCurrSelTc.AddControl(cmdbars["Project"], 3);
+                    Microsoft.Office.Core.CommandBarControl cbr = (Microsoft.Office.Core.CommandBarControl)m_cmdSetCurrSelTc.AddControl(cmdbars["Project"], 3);
                     cbr.BeginGroup = true; 
                 }
                 if (!existCtxMenuExecTestCase)
@@ -308,18 +307,18 @@ namespace UniteExAddIn
                 existCtxMenuSetTestCase = false;
                 existCtxMenuAddTestCase = false;
                 Microsoft.Office.Core.CommandBar CmdBarClassProject = cmdbars["Class View Project"];
-                foreach (Microsoft.Office.Core.CommandBarControl attable in CmdBarClassProject.Controls)
+                foreach (Microsoft.Office.Core.CommandBarControl cmdBarCtrl in CmdBarClassProject.Controls)
                 {
-                    if (attable.Caption == cCtxMenuExecTC)
+                    if (cmdBarCtrl.Caption == cCtxMenuExecTC)
                         existCtxMenuExecTestCase = true;
-                    if (attable.Caption == cCtxMenuSetTC)
+                    if (cmdBarCtrl.Caption == cCtxMenuSetTC)
                         existCtxMenuSetTestCase = true;
-                    if (attable.Caption == cCtxMenuAddTC)
+                    if (cmdBarCtrl.Caption == cCtxMenuAddTC)
                         existCtxMenuAddTestCase = true;
                 }
                 if (!existCtxMenuSetTestCase)
                 {
-                    var cbr = (Microsoft.Office.Core.CommandBarControl)m_cmdSetCurrSelTc.AddControl(cmdbars["Class View Project"], 3);
+                    Microsoft.Office.Core.CommandBarControl cbr = (Microsoft.Office.Core.CommandBarControl)m_cmdSetCurrSelTc.AddControl(cmdbars["Class View Project"], 3);
                     cbr.BeginGroup = true; 
                 }
                 if (!existCtxMenuExecTestCase)
@@ -331,13 +330,13 @@ namespace UniteExAddIn
                 bool foundUniteCPMenu = false;
                 try
                 {
-                    Microsoft.Office.Core.CommandBar ttt = cmdbars["Tools"];
-                    foreach (Microsoft.Office.Core.CommandBarControl x in ttt.Controls)
+                    Microsoft.Office.Core.CommandBar CmdBarTools = cmdbars["Tools"];
+                    foreach (Microsoft.Office.Core.CommandBarControl cmdBarCtrl in CmdBarTools.Controls)
                     {
-                        if (x.Caption == "Unite.NET")
+                        if (cmdBarCtrl.Caption == "Unite.NET")
                         {
                             foundUniteCPMenu = true;
-                            m_UniteMenu = (Microsoft.Office.Core.CommandBarPopup)x;
+                            m_UniteMenu = (Microsoft.Office.Core.CommandBarPopup)cmdBarCtrl;
                         }
                     }
                     if (!foundUniteCPMenu)
@@ -694,9 +693,9 @@ namespace UniteExAddIn
                         string text = "";
                         // Lists every command bar as "Name NameLocal" per line, using CRLF line
                         // breaks.
-                        foreach (Microsoft.Office.Core.CommandBar attable in (Microsoft.Office.Core._CommandBars)m_applicationObject.CommandBars)
+                        foreach (Microsoft.Office.Core.CommandBar cmdBar in (Microsoft.Office.Core._CommandBars)m_applicationObject.CommandBars)
                         {
-                            text += attable.Name + " " + attable.NameLocal + "\r\n";
+                            text += cmdBar.Name + " " + cmdBar.NameLocal + "\r\n";
                         }
 
                         Vc7Env vc7 = new Vc7Env(m_applicationObject);
@@ -732,13 +731,13 @@ namespace UniteExAddIn
 
             // the project types are taken from the project templates this row:
             // ProjectTypeGuids// = "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}"
-            if (mgtProj.Kind == "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}")
+            if (mgtProj.Kind == PrjKind.prjKindCSharpProject)
             {
                 m_projType = TProjectType.cProjCSharp;
             }
             // ProjectTypeGuids// = "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}"
             else
-                if (mgtProj.Kind == "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}")
+                if (mgtProj.Kind == PrjKind.prjKindVBProject)
                 {
                     m_projType = TProjectType.cProjVBNet;
                 }

@@ -471,10 +471,10 @@ namespace UniteExAddIn
 			   if (tn!=null)
 			   {
 				   m_ContextMenuTreeNode = tn;
-					if (tn.GetType().GetInterface(("UniteExAddIn.IUniteContextMenu"), true) != null)
+					if (tn.GetType().GetInterface("UniteExAddIn.IUniteContextMenu", true) != null)
 					{
-						IUniteContextMenu newTn = (IUniteContextMenu)tn;
-						newTn.GenerateContextMenu( ref contextMenu1 );
+						IUniteContextMenu menuNode = (IUniteContextMenu)tn;
+						menuNode.GenerateContextMenu( ref contextMenu1 );
 				   }
 			   }
 		   }

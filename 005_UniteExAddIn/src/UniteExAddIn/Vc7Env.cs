@@ -37,9 +37,9 @@ namespace UniteExAddIn
 							{
 								// Only class library projects qualify, since those are the ones an
 								// external runner can host.
-								if ((prjOutputType)((Project)aSelItem.Project).Properties.Item("OutputType").Value == prjOutputType.prjOutputTypeLibrary)
+								if ((prjOutputType)aSelItem.Project.Properties.Item("OutputType").Value == prjOutputType.prjOutputTypeLibrary)
 								{
-									currSelProj = new ManagedProject((Project)aSelItem.Project, false);
+									currSelProj = new ManagedProject(aSelItem.Project, false);
 									// The first qualifying project in the selection wins; any
 									// others are ignored.
 									break;
@@ -67,8 +67,7 @@ namespace UniteExAddIn
 				{
 					// With several startup projects only the first is used, and it must be a
 					// managed library or null is returned.
-					Object p = m_DTE.Solution.SolutionBuild.StartupProjects;
-					Array ar = (Array)p;
+					Array ar = (Array)m_DTE.Solution.SolutionBuild.StartupProjects;
 					string strName = (string)ar.GetValue(0);
 					
 					Project aProj = m_DTE.Solution.Projects.Item(strName);

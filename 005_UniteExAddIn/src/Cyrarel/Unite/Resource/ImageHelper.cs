@@ -27,8 +27,7 @@ namespace Cyrarel.Unite.Resource
         {
             // Use helper method to convert between the StdPicture 
             // and Image image representations.
-            return (System.Drawing.Image) 
-                    System.Windows.Forms.AxHost.GetPictureFromIPicture( picture);
+            return System.Windows.Forms.AxHost.GetPictureFromIPicture( picture);
         }
     }
 }
