@@ -30,7 +30,7 @@ namespace Cyrarel.Unite.Wizards
 		public EnvDTE.Project AddFromTemplate(string templFile, string destLoc, string projName, string projRootNamespace) 
 		{
 			EnvDTE.Project retProj;
-			retProj = (m_DTE.Solution as EnvDTE._Solution).AddFromTemplate(templFile, destLoc, projName, false);
+			retProj = m_DTE.Solution.AddFromTemplate(templFile, destLoc, projName, false);
 			retProj.Properties.Item("DefaultNamespace").Value = projRootNamespace;
 			return retProj;
 		}
@@ -94,7 +94,7 @@ namespace Cyrarel.Unite.Wizards
 				// Upper-cased so the GUID compares regardless of the case the host passes.
 				strContextGUID = strContextGUID.ToUpper();
 				// Any other context does nothing and still reports success.
-				if (strContextGUID == "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}") 
+				if (strContextGUID == EnvDTE.Constants.vsWizardNewProject) 
 				{
 					// check license
 					EvberaLicense lic = new EvberaLicense();
@@ -125,26 +125,26 @@ namespace Cyrarel.Unite.Wizards
 
 						// Read back after the dialog because the user may have changed the name.
 						tdName = tdDlg.TestDriverName; // class name
-						string dbPrefix = tdDlg.Prefix;
+						string tdPrefix = tdDlg.Prefix;
 
 						ArrayList substitutionList = new ArrayList();
 						// The tag list is built before the VB branch clears namespaceName, so the
 						// tag keeps the dialog's namespace.
 						substitutionList.Add(new TParamValue("{{TimeNow}}", DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString()));
 						substitutionList.Add(new TParamValue("{{TDName}}", tdName));
-						substitutionList.Add(new TParamValue("{{TDPrefix}}", dbPrefix));
+						substitutionList.Add(new TParamValue("{{TDPrefix}}", tdPrefix));
 						substitutionList.Add(new TParamValue("{{TDNamespace}}", namespaceName));
 
 						string templFile = null;
-						string templTestDrvaFile = null;
+						string templTestDriverFile = null;
 						string projExt = null;
 						string langExt = null;
-						string projType2 = null;
+						string templLangDir = null;
 						if (projType == "CSPROJ") 
 						{
 							projExt = ".csproj";
 							langExt = ".cs";
-							projType2 = "CSharp";
+							templLangDir = "CSharp";
 						}
 						else if (projType == "VBPROJ") 
 						{
@@ -152,7 +152,7 @@ namespace Cyrarel.Unite.Wizards
 							namespaceName = "";
 							projExt = ".vbproj";
 							langExt = ".vb";
-							projType2 = "VBNet";
+							templLangDir = "VBNet";
 						}
 						else 
 						{
@@ -163,12 +163,12 @@ namespace Cyrarel.Unite.Wizards
 						switch (tdDlg.HarnessLibUsage) 
 						{
 							case TestDriverWizardDlg.THarnessLibUsage.cDelegation:
-								templFile = UniteRegistryHLM.UniteTemplateDir + projType2 + "\\TestDriver\\TdDelegation\\TdDelegation" + projExt;
-								templTestDrvaFile = UniteRegistryHLM.UniteTemplateDir + projType2 + "\\TestDriver\\TdDelegation\\TestDriver" + langExt;
+								templFile = UniteRegistryHLM.UniteTemplateDir + templLangDir + "\\TestDriver\\TdDelegation\\TdDelegation" + projExt;
+								templTestDriverFile = UniteRegistryHLM.UniteTemplateDir + templLangDir + "\\TestDriver\\TdDelegation\\TestDriver" + langExt;
 								break;
 							case TestDriverWizardDlg.THarnessLibUsage.cInheritance:
-								templFile = UniteRegistryHLM.UniteTemplateDir + projType2 + "\\TestDriver\\TdInheritance\\TdInheritance" + projExt;
-								templTestDrvaFile = UniteRegistryHLM.UniteTemplateDir + projType2 + "\\TestDriver\\TdInheritance\\TestDriver" + langExt;
+								templFile = UniteRegistryHLM.UniteTemplateDir + templLangDir + "\\TestDriver\\TdInheritance\\TdInheritance" + projExt;
+								templTestDriverFile = UniteRegistryHLM.UniteTemplateDir + templLangDir + "\\TestDriver\\TdInheritance\\TestDriver" + langExt;
 								break;
 						}
 					
@@ -179,7 +179,7 @@ namespace Cyrarel.Unite.Wizards
 						// The driver file takes the driver name, e.g. "MyDriver" gives
 						// "MyDriver.cs".
 						string projFile = tdName + langExt;
-						myUniteProj.AddFileToProject(templTestDrvaFile, projFile);
+						myUniteProj.AddFileToProject(templTestDriverFile, projFile);
 						ReplaceTagsInFile(projFile, aProj, ref substitutionList);
 
 						// add references
@@ -190,7 +190,7 @@ namespace Cyrarel.Unite.Wizards
 						// add sample test case?
 						if (tdDlg.SampleTestCase == true) 
 						{
-							string templSampleTestCaseFile = UniteRegistryHLM.UniteTemplateDir + projType2 + "\\TestDriver\\SampleTestCase" + langExt;
+							string templSampleTestCaseFile = UniteRegistryHLM.UniteTemplateDir + templLangDir + "\\TestDriver\\SampleTestCase" + langExt;
 							aProj.ProjectItems.AddFromFileCopy(templSampleTestCaseFile);
 							// The copy keeps the template's file name, which is why the tag
 							// replacement looks it up as "SampleTestCase" plus the extension.
@@ -201,7 +201,7 @@ namespace Cyrarel.Unite.Wizards
 						if (aProj != null) 
 						{
 							// prepare param for registry update functions
-							string namespaNameAndClassNam = dbPrefix + "." + tdName;
+							string tdId = tdPrefix + "." + tdName;
 
 							string projPath = (string)aProj.Properties.Item("FullPath").Value;
 							if (!projPath.EndsWith("\\")) 
@@ -221,12 +221,12 @@ namespace Cyrarel.Unite.Wizards
 							// is taken as relative to the project directory.
 							string outputFile = projPath + outputPath + outputFileName;
 
-							UniteExAddIn.UniteEnv.AddTdToRegistry(namespaNameAndClassNam, outputFile);
+							UniteExAddIn.UniteEnv.AddTdToRegistry(tdId, outputFile);
 
 							// Init local registry values
 							UniteConfigFile lclCfgFile = new UniteConfigFile();
 							lclCfgFile.Init();
-							lclCfgFile.SetLocalProp(namespaNameAndClassNam, tdName, projDir);
+							lclCfgFile.SetLocalProp(tdId, tdName, projDir);
 							string lclCfgFileName = projDir + "\\" + tdName + "_UniteConfig.xml";
 							lclCfgFile.Save(lclCfgFileName);
 
@@ -235,7 +235,7 @@ namespace Cyrarel.Unite.Wizards
 							UniteExAddIn.Connect localUniteAddIn = GetUniteAddIn();
 							if (localUniteAddIn != null) 
 							{
-								localUniteAddIn.OnTestDriverAdded(namespaNameAndClassNam, outputFile);
+								localUniteAddIn.OnTestDriverAdded(tdId, outputFile);
 							}
 						}
 					}

@@ -37,8 +37,7 @@ namespace Cyrarel.Unite.Wizards
 
 			try
 			{
-				object MyStartupProjects = app.Solution.SolutionBuild.StartupProjects;
-				Array MyStartupProjectsList = (Array)MyStartupProjects;
+				Array MyStartupProjectsList = (Array)app.Solution.SolutionBuild.StartupProjects;
 				// Only the first startup project is used when several are set.
 				string currProjName = (string)MyStartupProjectsList.GetValue(0);
 				currProj = app.Solution.Projects.Item(currProjName);
@@ -96,12 +95,12 @@ namespace Cyrarel.Unite.Wizards
 			string TemplDirName = null;
 			// This kind GUID is treated as VB.NET and the next one as C#; any other project kind
 			// is rejected.
-			if (m_CurrProject.Kind == "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}") 
+			if (m_CurrProject.Kind == VSLangProj.PrjKind.prjKindVBProject) 
 			{
 				fileExtension = ".vb";
 				TemplDirName = "VBNet";
 			}
-			else if (m_CurrProject.Kind == "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}")
+			else if (m_CurrProject.Kind == VSLangProj.PrjKind.prjKindCSharpProject)
 			{
 				fileExtension = ".cs";
 				TemplDirName = "CSharp";
@@ -166,7 +165,7 @@ namespace Cyrarel.Unite.Wizards
             try
             {
                 EnvDTE.ItemOperations ItemOpns = m_DTE.ItemOperations;
-                ItemOpns.OpenFile(newItem.get_FileNames(0), "{FFFFFFFF-FFFF-FFFF-FFFF-FFFFFFFFFFFF}");
+                ItemOpns.OpenFile(newItem.get_FileNames(0), EnvDTE.Constants.vsViewKindAny);
             }
             catch 
             {
@@ -205,7 +204,7 @@ namespace Cyrarel.Unite.Wizards
 
 				strContextGUID = (string) ContextParams[0];
 			
-				if (strContextGUID == "B2E62A98-99F1-4571-A6CF-5E01438C02CC")
+				if (strContextGUID == UniteExAddIn.UniteEnv.cTestCaseWizGuid)
 				{
 					// #1
 					// get current project name via ManagedProject
@@ -235,13 +234,13 @@ namespace Cyrarel.Unite.Wizards
 						throw new WizardException("There is no valid project to add a test case!");
 					}
 
-					if (m_CurrProject.Kind == "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}" 
-						|| m_CurrProject.Kind == "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}") 
+					if (m_CurrProject.Kind == VSLangProj.PrjKind.prjKindCSharpProject 
+						|| m_CurrProject.Kind == VSLangProj.PrjKind.prjKindVBProject) 
 					{
 						// start custom wizard     		
 						bool isVBProj;
 						isVBProj = true;
-						if (m_CurrProject.Kind == "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}")
+						if (m_CurrProject.Kind == VSLangProj.PrjKind.prjKindCSharpProject)
 						{
 							isVBProj = false;
 						}
@@ -283,7 +282,7 @@ namespace Cyrarel.Unite.Wizards
 						throw new WizardException("A test case must be added to a C# or VB.NET unite project!");
 					}
 				}
-				else if (strContextGUID == "{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}")
+				else if (strContextGUID == EnvDTE.Constants.vsWizardAddItem)
 				{
 					// Any value other than exactly "INHERITANCE", including a missing param,
 					// selects delegation.
