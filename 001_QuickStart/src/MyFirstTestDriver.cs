@@ -174,7 +174,7 @@ namespace QuickStart
 
 		public void DispatchEcho(object state)
 		{
-			var message = (string) state;
+			string message = (string) state;
 			// This runs on a thread-pool thread when the timer fires. If nothing is subscribed,
 			// OnEcho is null and this line throws.
 			OnEcho(message);
