@@ -106,7 +106,7 @@ namespace Cyrarel.Unite.Wizards
 			InitializeComponent();
 		}
 
-		private bool ValidateMandatoryFileds()
+		private bool ValidateMandatoryFields()
 		{
 			bool preCondOk = false;
 
@@ -152,7 +152,7 @@ namespace Cyrarel.Unite.Wizards
 
 		private void btnFinish_Click(object sender, System.EventArgs e)
 		{
-			if (ValidateMandatoryFileds()) 
+			if (ValidateMandatoryFields()) 
 			{
 				DialogResult = DialogResult.OK;
 				this.Close();

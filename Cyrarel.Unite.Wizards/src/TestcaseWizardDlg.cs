@@ -111,7 +111,7 @@ namespace Cyrarel.Unite.Wizards
 		/// <summary>
 		/// Trims both fields in place, so the caller reads back the trimmed values after OK.
 		/// </summary>
-		private bool ValidateMandatoryFileds()
+		private bool ValidateMandatoryFields()
 		{
 			bool preCondOk = false;
 
@@ -137,9 +137,9 @@ namespace Cyrarel.Unite.Wizards
 			bool isValidName = cg.IsValidIdentifier(txtTestCaseName.Text);
 
 			// Validate namespace name
-			System.Text.RegularExpressions.Regex regNamspace = new System.Text.RegularExpressions.Regex(cNamespacePattern);
+			System.Text.RegularExpressions.Regex regNamespace = new System.Text.RegularExpressions.Regex(cNamespacePattern);
 
-			if (regNamspace.IsMatch(txtNamespace.Text) && isValidName != false) 
+			if (regNamespace.IsMatch(txtNamespace.Text) && isValidName != false) 
 			{
 				preCondOk = true;
 			}
@@ -156,7 +156,7 @@ namespace Cyrarel.Unite.Wizards
 		{
 			// The dialog stays open while validation fails, so OK is only returned with valid
 			// fields.
-			if (ValidateMandatoryFileds()) 
+			if (ValidateMandatoryFields()) 
 			{
 				DialogResult = DialogResult.OK;
 				this.Close();

@@ -6,7 +6,7 @@ namespace UniteExAddIn
 	{
 		/// <summary>
 		/// Never null. When no test case was chosen it stays empty, so check
-		/// QualifiedTestCaseAvailalbe before reading it.
+		/// QualifiedTestCaseAvailable before reading it.
 		/// </summary>
 		private Cyrarel.Unite.Common.QualifiedTestCase  m_qtc    = new Cyrarel.Unite.Common.QualifiedTestCase();
 		private bool                                 m_qtcAvail;
@@ -22,7 +22,7 @@ namespace UniteExAddIn
 			m_qtcAvail     = true;
 		}
 
-		public bool QualifiedTestCaseAvailalbe { get { return m_qtcAvail; } }
+		public bool QualifiedTestCaseAvailable { get { return m_qtcAvail; } }
 		public Cyrarel.Unite.Common.QualifiedTestCase QualifiedTestCase { get { return m_qtc; } }
 	}
 }

@@ -124,7 +124,7 @@ namespace UniteExAddIn
 		/// </summary>
 		protected void OnTestCaseSelected(object sender, TcSelectedEventArgs e)
 		{
-			this.btnOk.Enabled = e.QualifiedTestCaseAvailalbe;
+			this.btnOk.Enabled = e.QualifiedTestCaseAvailable;
 		}
 
 		protected override void OnLoad(System.EventArgs e)

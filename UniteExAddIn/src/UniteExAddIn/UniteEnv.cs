@@ -15,7 +15,7 @@ namespace UniteExAddIn
 		}
 
 		public const string cTestCaseWizGuid = "B2E62A98-99F1-4571-A6CF-5E01438C02CC";
-		public const string cTraceOuptutDir = @"c:\temp\uniteTrace";
+		public const string cTraceOutputDir = @"c:\temp\uniteTrace";
 		public const string cTransientProj = "Unite Project";
 		public const string cTccEx = "tccex.exe";
 
@@ -102,8 +102,8 @@ namespace UniteExAddIn
 		public void ExecuteQTC(string uniteConfigFileName)
 		{
 			// The trace directory has to exist before the runner starts writing to it.
-			if (!System.IO.Directory.Exists(cTraceOuptutDir))
-				System.IO.Directory.CreateDirectory(cTraceOuptutDir);
+			if (!System.IO.Directory.Exists(cTraceOutputDir))
+				System.IO.Directory.CreateDirectory(cTraceOutputDir);
 
 			// The tools directory value is concatenated with no separator, so it must already end
 			// with a backslash.
